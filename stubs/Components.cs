@@ -1,11 +1,75 @@
-// Stand-in for the Unity engine, not the engine: transforms, the camera, 2D triggers, renderers, sound,
-// the UI and the engine's static services, written from what the game's scripts and the host call.
+// Stand-in for the Unity engine, not the engine: vectors, colours, random numbers, transforms, the
+// camera, 2D triggers, renderers, sound, the UI and the engine's static services, written from what
+// the game's scripts and the host call.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 
 namespace UnityEngine {
+
+	public struct Vector2 {
+		public float x, y;
+		public Vector2 (float x, float y) { this.x = x; this.y = y; }
+		public static implicit operator Vector3 (Vector2 v) { return new Vector3(v.x, v.y, 0); }
+		public static implicit operator Vector2 (Vector3 v) { return new Vector2(v.x, v.y); }
+		public static float Distance (Vector2 a, Vector2 b) { return Vector3.Distance(a, b); }
+	}
+
+	public struct Vector3 {
+		public float x, y, z;
+		public Vector3 (float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+		public static Vector3 operator + (Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
+		public static Vector3 operator - (Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
+		public static Vector3 operator * (Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+		public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
+		public Vector3 normalized => magnitude > 0 ? this * (1 / magnitude) : this;
+		public static float Distance (Vector3 a, Vector3 b) { return (a - b).magnitude; }
+		public static Vector3 Lerp (Vector3 a, Vector3 b, float t) { return a + (b - a) * Mathf.Clamp(t, 0, 1); }
+	}
+
+	// The game is 2D: a rotation is its angle about z, in degrees.
+	public struct Quaternion {
+		public Vector3 eulerAngles;
+		public static Quaternion Euler (float x, float y, float z) { return new Quaternion { eulerAngles = new Vector3(x, y, z) }; }
+	}
+
+	public static class Mathf {
+		public const float Deg2Rad = (float)Math.PI / 180;
+		public static float Sin (float f) { return (float)Math.Sin(f); }
+		public static float Clamp (float value, float min, float max) { return Math.Min(Math.Max(value, min), max); }
+	}
+
+	public static class Random {
+		static System.Random random = new System.Random();
+		public static void InitState (int seed) { random = new System.Random(seed); }
+		// Leaves out max.
+		public static int Range (int min, int max) { return random.Next(min, max); }
+		public static float Range (float min, float max) { return min + (float)random.NextDouble() * (max - min); }
+	}
+
+	public struct Color {
+		public float r, g, b, a;
+		public Color (float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
+		public static Color white => new Color(1, 1, 1);
+	}
+
+	public static class ColorUtility {
+		public static string ToHtmlStringRGBA (Color c) {
+			return string.Concat(new[] { c.r, c.g, c.b, c.a }.Select(v => ((int)Math.Round(Mathf.Clamp(v, 0, 1) * 255)).ToString("X2")));
+		}
+
+		// Reads "#RRGGBBAA".
+		public static bool TryParseHtmlString (string html, out Color color) {
+			color = default;
+			if (html.Length != 9 || html[0] != '#' || !uint.TryParse(html.Substring(1), NumberStyles.HexNumber, null, out uint v))
+				return false;
+			color = new Color((v >> 24) / 255f, (v >> 16 & 255) / 255f, (v >> 8 & 255) / 255f, (v & 255) / 255f);
+			return true;
+		}
+	}
+
 
 	public class Transform : Component {
 		Transform parentTransform;
@@ -14,9 +78,7 @@ namespace UnityEngine {
 		public Quaternion localRotation;
 		public Vector3 localScale = new Vector3(1, 1, 1);
 
-		/// <summary>
-		/// Setting it keeps the local values.
-		/// </summary>
+		// Setting it keeps the local values.
 		public Transform parent {
 			get { return parentTransform; }
 			set {
@@ -28,10 +90,7 @@ namespace UnityEngine {
 
 		public Vector3 lossyScale => parent is null ? localScale : Scale(parent.lossyScale, localScale, 1);
 
-		public Quaternion rotation {
-			get { return parent is null ? localRotation : Quaternion.Euler(0, 0, parent.rotation.eulerAngles.z + localRotation.eulerAngles.z); }
-			set { localRotation = parent is null ? value : Quaternion.Euler(0, 0, value.eulerAngles.z - parent.rotation.eulerAngles.z); }
-		}
+		public Quaternion rotation => parent is null ? localRotation : Quaternion.Euler(0, 0, parent.rotation.eulerAngles.z + localRotation.eulerAngles.z);
 
 		public Vector3 position {
 			get { return parent is null ? localPosition : parent.position + Turn(Scale(localPosition, parent.lossyScale, 1), parent.rotation.eulerAngles.z); }
@@ -52,9 +111,7 @@ namespace UnityEngine {
 		}
 	}
 
-	/// <summary>
-	/// Orthographic only.
-	/// </summary>
+	// Orthographic only.
 	public class Camera : Behaviour {
 		public float orthographicSize = 5;
 
@@ -91,10 +148,8 @@ namespace UnityEngine {
 	static class Physics2D {
 		static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
-		/// <summary>
-		/// Pairs with a trigger whose world bounds (scale applied, rotation left out) begin to overlap
-		/// get OnTriggerEnter2D, those that stop get OnTriggerExit2D.
-		/// </summary>
+		// Pairs with a trigger whose world bounds (scale applied, rotation left out) begin to overlap
+		// get OnTriggerEnter2D, those that stop get OnTriggerExit2D.
 		internal static void Step () {
 			List<Collider2D> all = Host.Live<Collider2D>().Where(c => c.enabled).ToList();
 			var now = new HashSet<(Collider2D, Collider2D)>();
@@ -158,9 +213,7 @@ namespace UnityEngine {
 		public bool GetBool (string name) { return bools.TryGetValue(name, out bool value) && value; }
 	}
 
-	/// <summary>
-	/// Kept in memory.
-	/// </summary>
+	// Kept in memory.
 	public static class PlayerPrefs {
 		static Dictionary<string, object> values = new Dictionary<string, object>();
 		public static int GetInt (string key, int defaultValue = 0) { return values.TryGetValue(key, out object v) ? (int)v : defaultValue; }
@@ -171,9 +224,7 @@ namespace UnityEngine {
 	}
 
 	public static class Resources {
-		/// <summary>
-		/// Loads by name a placeholder from the Resources folder beside the build; null where there is none.
-		/// </summary>
+		// Loads by name a placeholder from the Resources folder beside the build; null where there is none.
 		public static T Load<T> (string path) where T : Object {
 			string folder = Path.Combine(AppContext.BaseDirectory, "Resources");
 			if (!Directory.Exists(folder) || Directory.GetFiles(folder, path + ".*").Length == 0)

@@ -15,9 +15,7 @@ namespace UnityEngine {
 		internal bool destroyed;
 		static List<Object> doomed = new List<Object>();
 
-		/// <summary>
-		/// As in Unity, a destroyed object equals null.
-		/// </summary>
+		// As in Unity, a destroyed object equals null.
 		public static bool operator == (Object a, Object b) {
 			bool aNull = a is null || a.destroyed, bNull = b is null || b.destroyed;
 			return aNull || bNull ? aNull && bNull : ReferenceEquals(a, b);
@@ -25,9 +23,7 @@ namespace UnityEngine {
 
 		public static bool operator != (Object a, Object b) { return !(a == b); }
 
-		/// <summary>
-		/// Clones the object with its children; references inside the clone point at its own copies.
-		/// </summary>
+		// Clones the object with its children; references inside the clone point at its own copies.
 		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation) where T : Object {
 			GameObject source = original as GameObject ?? (original as Component).gameObject;
 			var map = new Dictionary<Object, Object>();
@@ -38,7 +34,7 @@ namespace UnityEngine {
 						if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly)
 							f.SetValue(pair.Value, Remap(f.GetValue(pair.Key), map));
 			clone.transform.position = position;
-			clone.transform.rotation = rotation;
+			clone.transform.localRotation = rotation;
 			clone.SetActive(true);
 			return (T)map[original];
 		}
@@ -69,9 +65,7 @@ namespace UnityEngine {
 			return result;
 		}
 
-		/// <summary>
-		/// Takes effect at the end of the frame.
-		/// </summary>
+		// Takes effect at the end of the frame.
 		public static void Destroy (Object obj) {
 			doomed.Add(obj);
 		}
@@ -83,7 +77,7 @@ namespace UnityEngine {
 		}
 
 		internal static void Kill (Object obj) {
-			if (obj is null || obj.destroyed)
+			if (obj.destroyed)
 				return;
 			obj.destroyed = true;
 			if (obj is GameObject go) {
@@ -97,8 +91,6 @@ namespace UnityEngine {
 				go.transform.parent = null;
 				GameObject.all.Remove(go);
 			}
-			else if (obj is Component c)
-				c.gameObject.components.Remove(c);
 		}
 
 		public static T[] FindObjectsOfType<T> () where T : Object {
@@ -150,9 +142,7 @@ namespace UnityEngine {
 			return GetComponent<T>() ?? transform.children.Select(c => c.gameObject.GetComponentInChildren<T>()).FirstOrDefault(c => !(c is null));
 		}
 
-		/// <summary>
-		/// Activating an object that has never been awake awakens it.
-		/// </summary>
+		// Activating an object that has never been awake awakens it.
 		public void SetActive (bool value) {
 			activeSelf = value;
 			if (value && !SceneManager.loading)
@@ -180,9 +170,7 @@ namespace UnityEngine {
 		List<(IEnumerator body, float resumeAt)> routines = new List<(IEnumerator, float)>();
 		static Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 
-		/// <summary>
-		/// Runs the routine at once up to its first yield; Host resumes it.
-		/// </summary>
+		// Runs the routine at once up to its first yield; Host resumes it.
 		public void StartCoroutine (IEnumerator routine) {
 			routines.Add((routine, 0));
 			Step(routines.Count - 1);
@@ -202,9 +190,7 @@ namespace UnityEngine {
 					Step(i);
 		}
 
-		/// <summary>
-		/// Calls the engine message of that name, private ones included, where the script has it.
-		/// </summary>
+		// Calls the engine message of that name, private ones included, where the script has it.
 		internal void Send (string message, params object[] args) {
 			var key = (GetType(), message);
 			if (!messages.TryGetValue(key, out MethodInfo method))
@@ -220,14 +206,10 @@ namespace UnityEngine {
 
 	public class WaitForEndOfFrame { }
 
-	/// <summary>
-	/// The host's side of the engine: it runs frames.
-	/// </summary>
+	// The host's side of the engine: it runs frames.
 	public static class Host {
 
-		/// <summary>
-		/// One frame: Start where due, triggers, Update, coroutines, then the frame's destructions.
-		/// </summary>
+		// One frame: Start where due, triggers, Update, coroutines, then the frame's destructions.
 		public static void RunFrame (float seconds) {
 			Time.deltaTime = seconds;
 			Time.time += seconds;
@@ -248,9 +230,7 @@ namespace UnityEngine {
 			Object.DestroyDoomed();
 		}
 
-		/// <summary>
-		/// A tap at a screen point, held for one frame.
-		/// </summary>
+		// A tap at a screen point, held for one frame.
 		public static void Tap (Vector3 screenPoint, float seconds) {
 			Input.mousePosition = screenPoint;
 			Input.tapped = true;
@@ -310,18 +290,14 @@ namespace UnityEngine.SceneManagement {
 	}
 
 	public static class SceneManager {
-		/// <summary>
-		/// The host registers here what builds each scene by name.
-		/// </summary>
+		// The host registers here what builds each scene by name.
 		public static Dictionary<string, Action> builders = new Dictionary<string, Action>();
 		internal static bool loading;
 		static Scene active;
 
 		public static Scene GetActiveScene () { return active; }
 
-		/// <summary>
-		/// Destroys the scene's objects, builds the named one, then awakens what it holds.
-		/// </summary>
+		// Destroys the scene's objects, builds the named one, then awakens what it holds.
 		public static void LoadScene (string sceneName, LoadSceneMode mode = LoadSceneMode.Single) {
 			GameObject.all.ToList().ForEach(Object.Kill);
 			active.name = sceneName;

@@ -12,7 +12,6 @@ namespace GoogleMobileAds.Api {
 	}
 
 	public class Reward : EventArgs {
-		public string Type;
 		public double Amount;
 	}
 
@@ -31,7 +30,7 @@ namespace GoogleMobileAds.Api {
 
 		public void Show () {
 			Debug.Log("Ad: rewarded video shown, reward 10 coins");
-			OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 10 });
+			OnAdRewarded?.Invoke(this, new Reward { Amount = 10 });
 			Debug.Log("Ad: rewarded video closed");
 			OnAdClosed?.Invoke(this, EventArgs.Empty);
 		}
