@@ -1,5 +1,4 @@
-// The start: a console host that does the engine host's part. It loads the menu, then reads one
-// command a line (see Scenes.Usage) and prints a status line after each.
+// The start: loads the menu, then runs one typed command a line and prints the status after each.
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;

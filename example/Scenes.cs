@@ -5,10 +5,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-/// <summary>
-/// The host's part: builds the game's two scenes in code, as the scene files would hold them, and
-/// runs the typed commands.
-/// </summary>
+// The host's part: builds the game's two scenes in code, as the scene files would hold them, and
+// runs the typed commands.
 public static class Scenes {
 
 	public const float Frame = 1f / 60;
@@ -39,9 +37,7 @@ public static class Scenes {
 		return go;
 	}
 
-	/// <summary>
-	/// Sets a field as the scene loader does, private [SerializeField] ones included.
-	/// </summary>
+	// Sets a field as the scene loader does, private [SerializeField] ones included.
 	public static void Set (object target, string field, object value) {
 		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
 	}
@@ -70,7 +66,7 @@ public static class Scenes {
 		Transform panel = buttons.customizePanel.transform;
 		var shop = Make<CustomizeScript>("Shop", panel);
 		shop.totalCoinsText = Make<Text>("TotalCoins", panel);
-		shop.color_options = new[] { Color.white, new Color(1, 0.3f, 0.3f), new Color(0.3f, 1, 0.3f), new Color(0.3f, 0.3f, 1) };
+		shop.color_options = new[] { Color.white, new Color(1, 0, 0), new Color(0, 1, 0), new Color(0, 0, 1) };
 		shop.PlayerImage = Make<Image>("PlayerImage", panel);
 		shop.numberOfPlayerSprites = 3;
 		Set(shop, "player_price_list", new[] { 10, 20 });
@@ -130,19 +126,19 @@ public static class Scenes {
 
 		var obstacles = new GameObject[2];
 		for (int i = 0; i < obstacles.Length; i++) {
-			obstacles[i] = Make("Obstacle", platform.transform, typeof(BoxCollider2D), typeof(SpriteRenderer));
+			var box = Make<BoxCollider2D>("Obstacle", platform.transform);
+			box.isTrigger = true;
+			box.size = new Vector2(0.6f, 0.6f);
+			box.transform.localPosition = new Vector3(i == 0 ? 2.2f : -2.2f, 0, 0);
+			obstacles[i] = box.gameObject;
 			obstacles[i].layer = LayerMask.NameToLayer("Obstacle");
-			obstacles[i].transform.localPosition = new Vector3(i == 0 ? 2.2f : -2.2f, 0, 0);
-			obstacles[i].GetComponent<BoxCollider2D>().isTrigger = true;
-			obstacles[i].GetComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);
+			obstacles[i].AddComponent<SpriteRenderer>();
 		}
 		platform.GetComponent<BaseFeatureScript>().obstacles = obstacles;
 		return platform;
 	}
 
-	/// <summary>
-	/// Runs one typed command; false when it is not known.
-	/// </summary>
+	// Runs one typed command; false when it is not known.
 	public static bool Run (string line) {
 		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		float x = 0, y = 0;
@@ -160,9 +156,7 @@ public static class Scenes {
 		return true;
 	}
 
-	/// <summary>
-	/// What a UI button wired to the method does: calls it on the scene's script that has it.
-	/// </summary>
+	// What a UI button wired to the method does: calls it on the scene's script that has it.
 	static bool Click (string method, object[] args) {
 		foreach (MonoBehaviour script in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()) {
 			MethodInfo info = script.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public);
@@ -174,19 +168,14 @@ public static class Scenes {
 		return false;
 	}
 
-	/// <summary>
-	/// One line: in the menu TotalCoins and the shop's texts; in the level the score, coins, blocks
-	/// crossed, the player and each platform's screen position with what it shows.
-	/// </summary>
+	// In the menu TotalCoins and the shop's texts; in the level the score, coins, blocks crossed, the
+	// player's and each platform's screen position, with what the platform shows.
 	public static string Status () {
 		string scene = SceneManager.GetActiveScene().name;
 		CustomizeScript shop = UnityEngine.Object.FindObjectsOfType<CustomizeScript>().FirstOrDefault();
 		if (shop != null)
 			return $"{scene} | TotalCoins {PlayerPrefs.GetInt("TotalCoins", 0)} | shop \"{shop.totalCoinsText.text}\" player \"{shop.selected_player_text.text}\" obstacle \"{shop.selected_obs_text.text}\"";
-		if (Camera.main == null)
-			return scene;
-		Camera camera = Camera.main;
-		var mechanics = camera.GetComponent<CameraMechanicsScript>();
+		var mechanics = Camera.main.GetComponent<CameraMechanicsScript>();
 		GameObject player = GameObject.FindWithTag("Player");
 		string status = $"{scene} | score {mechanics.GetScore()} coins {mechanics.GetCoin()} blocks {mechanics.GetBlocksCrossed()} | player {(player == null ? "gone" : Pixels(player.transform.position))} | platforms";
 		foreach (BaseMechanicScrpit basePlat in UnityEngine.Object.FindObjectsOfType<BaseMechanicScrpit>().OrderBy(b => b.transform.position.y)) {
