@@ -58,7 +58,6 @@ public class LevelTests : Play {
 	[Fact]
 	public void ObstaclesVanishWhenThePlayerLands () {
 		Level(1, 2);
-		Assert.Empty(Obstacles(0));
 		Land(1);
 		Assert.Empty(Obstacles(1));
 		Assert.Equal(2, Obstacles(2).Length);
@@ -67,6 +66,7 @@ public class LevelTests : Play {
 	[Fact]
 	public void InMode2ObstaclesVanishWhenTheTimerRunsOut () {
 		Level(2, 2);
+		Assert.Empty(Obstacles(0));
 		Land(1, 2.9f);
 		Assert.Equal(2, Obstacles(1).Length);
 		Run("wait 0.5");
@@ -106,6 +106,8 @@ public class LevelTests : Play {
 		Run("wait 0.3");
 		Assert.NotEqual(x, Player.transform.position.x);
 		Assert.Equal(Platform(7).transform.position, Player.transform.position);
+		Land(8);
+		Assert.Equal(8, Mechanics.GetBlocksCrossed());
 	}
 
 	[Fact]

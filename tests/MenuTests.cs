@@ -86,8 +86,9 @@ public class MenuTests : Play {
 		PlayerPrefs.SetInt("LOGIN", 0);
 		Menu();
 		Assert.False(PlayGamesControllerScript.isAuthenticated());
-		Run("click OnLeaderBoardButtonClicked", "click OnAchievementButtonClicked");
+		Run("click OnLeaderBoardButtonClicked");
 		Assert.True(PlayGamesControllerScript.isAuthenticated());
+		Run("click OnAchievementButtonClicked");
 		Assert.Contains("Social: leaderboard UI", log.ToString());
 		Assert.Contains("Social: achievements UI", log.ToString());
 	}
