@@ -174,7 +174,7 @@ public static class Scenes {
 		string scene = SceneManager.GetActiveScene().name;
 		CustomizeScript shop = UnityEngine.Object.FindObjectsOfType<CustomizeScript>().FirstOrDefault();
 		if (shop != null)
-			return $"{scene} | TotalCoins {PlayerPrefs.GetInt("TotalCoins", 0)} | shop \"{shop.totalCoinsText.text}\" player \"{shop.selected_player_text.text}\" obstacle \"{shop.selected_obs_text.text}\"";
+			return $"{scene} | TotalCoins {PlayerPrefs.GetInt("TotalCoins", 0)} | shop \"{shop.totalCoinsText.text}\" player \"{shop.selected_player_text.text}\" obstacle \"{shop.selected_obs_text.text}\"".Replace('\n', ' ');
 		var mechanics = Camera.main.GetComponent<CameraMechanicsScript>();
 		GameObject player = GameObject.FindWithTag("Player");
 		string status = $"{scene} | score {mechanics.GetScore()} coins {mechanics.GetCoin()} blocks {mechanics.GetBlocksCrossed()} | player {(player == null ? "gone" : Pixels(player.transform.position))} | platforms";

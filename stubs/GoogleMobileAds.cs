@@ -3,6 +3,8 @@
 using System;
 using UnityEngine;
 
+#pragma warning disable CS0067
+
 namespace GoogleMobileAds.Api {
 
 	public class AdRequest {
