@@ -70,7 +70,6 @@ namespace UnityEngine {
 		}
 	}
 
-
 	public class Transform : Component {
 		Transform parentTransform;
 		internal List<Transform> children = new List<Transform>();
