@@ -150,12 +150,16 @@ namespace UnityEngine {
 		// Pairs with a trigger whose world bounds (scale applied, rotation left out) begin to overlap
 		// get OnTriggerEnter2D, those that stop get OnTriggerExit2D.
 		internal static void Step () {
-			List<Collider2D> all = Host.Live<Collider2D>().Where(c => c.enabled).ToList();
+			// Each collider's world centre and half size, found once a frame.
+			var all = Host.Live<Collider2D>().Where(c => c.enabled).Select(c => (c, at: c.transform.position, half: Half(c))).ToList();
 			var now = new HashSet<(Collider2D, Collider2D)>();
 			for (int i = 0; i < all.Count; i++)
-				for (int j = i + 1; j < all.Count; j++)
-					if ((all[i].isTrigger || all[j].isTrigger) && all[i].gameObject != all[j].gameObject && Overlap(all[i], all[j]))
-						now.Add((all[i], all[j]));
+				for (int j = i + 1; j < all.Count; j++) {
+					var (a, b) = (all[i], all[j]);
+					if ((a.c.isTrigger || b.c.isTrigger) && a.c.gameObject != b.c.gameObject
+						&& Math.Abs(a.at.x - b.at.x) < a.half.x + b.half.x && Math.Abs(a.at.y - b.at.y) < a.half.y + b.half.y)
+						now.Add((a.c, b.c));
+				}
 			foreach (var pair in now.Where(p => !touching.Contains(p)).ToList())
 				Send("OnTriggerEnter2D", pair.Item1, pair.Item2);
 			foreach (var pair in touching.Where(p => !now.Contains(p)).ToList())
@@ -163,10 +167,9 @@ namespace UnityEngine {
 			touching = now;
 		}
 
-		static bool Overlap (Collider2D a, Collider2D b) {
-			Vector3 d = a.transform.position - b.transform.position, sa = a.transform.lossyScale, sb = b.transform.lossyScale;
-			return Math.Abs(d.x) < Math.Abs(a.extents.x * sa.x) + Math.Abs(b.extents.x * sb.x)
-				&& Math.Abs(d.y) < Math.Abs(a.extents.y * sa.y) + Math.Abs(b.extents.y * sb.y);
+		static Vector2 Half (Collider2D c) {
+			Vector3 scale = c.transform.lossyScale;
+			return new Vector2(Math.Abs(c.extents.x * scale.x), Math.Abs(c.extents.y * scale.y));
 		}
 
 		static void Send (string message, Collider2D a, Collider2D b) {
