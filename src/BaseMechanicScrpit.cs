@@ -75,7 +75,7 @@ public class BaseMechanicScrpit : MonoBehaviour {
 					spriteRenderer_coin.enabled = true; // Turn on the sprite coin
 			}
 			else {
-				obj = Instantiate(textObj, transform.position, Quaternion.Euler(0, 0, 0)) as GameObject;
+				obj = Instantiate(textObj, transform.position, Quaternion.Euler(0, 0, 0));
 				obj.GetComponent<TextMesh>().text = myIndex.ToString();
 
 				if (spriteRenderer_coin != null)

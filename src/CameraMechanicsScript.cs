@@ -86,7 +86,7 @@ public class CameraMechanicsScript : MonoBehaviour {
         pos.y = lastBasePositionY + baseDistance;
         pos.z = 0.0f;
 
-        BaseMechanicScrpit basePlat = Instantiate(Bases, pos, Quaternion.Euler (0, 0, 0)) as BaseMechanicScrpit;
+        BaseMechanicScrpit basePlat = Instantiate(Bases, pos, Quaternion.Euler (0, 0, 0));
 
         if (randomChance == 0 && basesInstantiated > 5 && gameMode != 0) {
             basePlat.AddTransform();
