@@ -62,9 +62,7 @@ public class CustomizeScript : MonoBehaviour {
 
 		PlayerImage.sprite = playerSprites [current_player_index];
 
-		string tempS = PlayerPrefs.GetString ("APS", APS_default);
-
-		unlocked_player_sprite = tempS.ToCharArray ();
+		unlocked_player_sprite = PlayerPrefs.GetString ("APS", APS_default).ToCharArray ();
 
 		player_currentColor = PlayerPrefs.GetInt ("Player_CurrentColor", 0);
 
@@ -81,9 +79,7 @@ public class CustomizeScript : MonoBehaviour {
 
 		ObstacleImage.sprite = obsSprites [current_obs_index];
 
-		string tempT = PlayerPrefs.GetString ("AOS", AOS_default);
-
-		unlocked_obs_sprite = tempT.ToCharArray ();
+		unlocked_obs_sprite = PlayerPrefs.GetString ("AOS", AOS_default).ToCharArray ();
 
 		obs_currentColor = PlayerPrefs.GetInt ("Obs_CurrentColor", 0);
 
