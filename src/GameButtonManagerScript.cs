@@ -28,7 +28,7 @@ public class GameButtonManagerScript : MonoBehaviour {
 
 	public GameObject InformationChart;
 	public GameObject[] infoImage;
-	int i = 0;
+	int infoPage = 0;
 
 	string policyURL = "https://studio.example/2019/05/privacy-policy.html";
 
@@ -54,9 +54,9 @@ public class GameButtonManagerScript : MonoBehaviour {
         SceneManager.LoadScene (GameLevelName, LoadSceneMode.Single);
 	}
 
-	public void SetDifficultyPlay (int i) {
+	public void SetDifficultyPlay (int mode) {
 		// Saved mode is read in Awake and Start by the level scripts.
-		PlayerPrefs.SetInt ("Mode", i);
+		PlayerPrefs.SetInt ("Mode", mode);
 
 		SceneManager.LoadScene (GameLevelName, LoadSceneMode.Single);
 	}
@@ -149,18 +149,18 @@ public class GameButtonManagerScript : MonoBehaviour {
 
 	public void OnInfoButtonClicked () {
 		InformationChart.SetActive(true);
-		// i counts pages shown; pages stay active and stack until the last one.
-		infoImage[i].SetActive(true);
-		i++;
+		// infoPage counts pages shown; pages stay active and stack until the last one.
+		infoImage[infoPage].SetActive(true);
+		infoPage++;
 	}
 
 	public void OnNextButtonClicked () {
 		if (AudioManager.instance != null)
 			AudioManager.instance.Play("UI_Sound");
 
-		if (i < infoImage.Length) {
-			infoImage[i].SetActive(true);
-			i++;
+		if (infoPage < infoImage.Length) {
+			infoImage[infoPage].SetActive(true);
+			infoPage++;
 		}
 		else {
 			// After the last page every page is hidden and the count starts again.
@@ -168,7 +168,7 @@ public class GameButtonManagerScript : MonoBehaviour {
 				infoImage[j].SetActive(false);
 			}
 
-			i = 0;
+			infoPage = 0;
 
 			InformationChart.SetActive(false);
 		}
