@@ -179,7 +179,7 @@ public static class Scenes {
 		GameObject player = GameObject.FindWithTag("Player");
 		string status = $"{scene} | score {mechanics.GetScore()} coins {mechanics.GetCoin()} blocks {mechanics.GetBlocksCrossed()} | player {(player == null ? "gone" : Pixels(player.transform.position))} | platforms";
 		foreach (BaseMechanicScrpit basePlat in UnityEngine.Object.FindObjectsOfType<BaseMechanicScrpit>().OrderBy(b => b.transform.position.y)) {
-			var label = (GameObject)Get(basePlat, "obj");
+			var label = (GameObject)Get(basePlat, "indexLabel");
 			var coin = (SpriteRenderer)Get(basePlat, "spriteRenderer_coin");
 			status += " " + Pixels(basePlat.transform.position) + (label != null ? " " + label.GetComponent<TextMesh>().text : coin != null && coin.enabled ? " coin" : "");
 		}

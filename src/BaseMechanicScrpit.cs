@@ -18,7 +18,7 @@ public class BaseMechanicScrpit : MonoBehaviour {
 	bool activated;
 	bool playerDestroyed;
 	public GameObject textObj;
-	GameObject obj;
+	GameObject indexLabel;
 	[SerializeField]private SpriteRenderer spriteRenderer_coin;
 
 	int myIndex;
@@ -75,8 +75,8 @@ public class BaseMechanicScrpit : MonoBehaviour {
 					spriteRenderer_coin.enabled = true; // Turn on the sprite coin
 			}
 			else {
-				obj = Instantiate(textObj, transform.position, Quaternion.Euler(0, 0, 0));
-				obj.GetComponent<TextMesh>().text = myIndex.ToString();
+				indexLabel = Instantiate(textObj, transform.position, Quaternion.Euler(0, 0, 0));
+				indexLabel.GetComponent<TextMesh>().text = myIndex.ToString();
 
 				if (spriteRenderer_coin != null)
 	                Destroy(spriteRenderer_coin.gameObject); // destroy the coin sprite
@@ -125,9 +125,9 @@ public class BaseMechanicScrpit : MonoBehaviour {
 
 			transform.position = v;
 
-			if (obj != null)
+			if (indexLabel != null)
 			{
-				obj.transform.position = transform.position;
+				indexLabel.transform.position = transform.position;
 			}
 
 			if ( playerMechanics != null ) {
@@ -190,9 +190,9 @@ public class BaseMechanicScrpit : MonoBehaviour {
                 cameraMechanics.UpdateCameraPosition(transform.position, myIndex);
 			}
 
-			if (obj != null)
+			if (indexLabel != null)
 			{
-				Destroy(obj);
+				Destroy(indexLabel);
 			}
 
 			activated = true;

@@ -9,7 +9,7 @@ public class LevelTests : Play {
 
 	static GameObject[] Obstacles (int index) => Platform(index).GetComponent<BaseFeatureScript>().obstacles.Where(o => o != null).ToArray();
 
-	static GameObject Label (BaseMechanicScrpit platform) => (GameObject)Scenes.Get(platform, "obj");
+	static GameObject Label (BaseMechanicScrpit platform) => (GameObject)Scenes.Get(platform, "indexLabel");
 
 	static SpriteRenderer Coin (BaseMechanicScrpit platform) => (SpriteRenderer)Scenes.Get(platform, "spriteRenderer_coin");
 
